@@ -66,7 +66,7 @@ namespace ExchangeMail
             // Defaults to the inbox; it is replaced only when a named folder is given and found,
             // so an unmatched name silently searches the inbox.
             FolderId folder = new FolderId(WellKnownFolderName.Inbox);
-            ExchangeService service = new ExchangeService(ExchangeVersion.Exchange2007_SP1);
+            ExchangeService service = new ExchangeService((ExchangeVersion)Enum.Parse(typeof(ExchangeVersion), settings.ExchangeVersion));
             
             service.Credentials = new NetworkCredential(userName, password, domain);
 
