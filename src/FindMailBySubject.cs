@@ -101,12 +101,17 @@ namespace ExchangeMail
                     }
                }
             
-            // A page size of Int32.MaxValue asks for all matches in one call instead of paging.
+            // A page size of Int32.MaxValue asks for as many matches per call as the server allows.
             ItemView view = new ItemView(Int32.MaxValue); 
             SearchFilter subjectFilter = new SearchFilter.ContainsSubstring(ItemSchema.Subject, subject);
 
-            FindItemsResults<Item> findResults = service.FindItems(folder, subjectFilter, view);
-            response.PublishRange(getMail(findResults));
+            FindItemsResults<Item> findResults;
+            do
+            {
+                findResults = service.FindItems(folder, subjectFilter, view);
+                response.PublishRange(getMail(findResults));
+                view.Offset = findResults.NextPageOffset ?? 0;
+            } while (findResults.MoreAvailable);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public FolderTraversal Traversal { get; set; }
     }
 
-    public class ItemView { public ItemView(int pageSize) { } }
+    public class ItemView { public ItemView(int pageSize) { } public int Offset { get; set; } }
 
     public class SearchFilter
     {
@@ -55,7 +55,7 @@ namespace Microsoft.Exchange.WebServices.Data
     public class Item { public string Id { get; internal set; } }
 
     public class FindFoldersResults : List<Folder> { }
-    public class FindItemsResults<T> : List<T> { }
+    public class FindItemsResults<T> : List<T> { public bool MoreAvailable { get; } public int? NextPageOffset { get; } }
 
     public class ExchangeService
     {

@@ -81,8 +81,6 @@ namespace Opalis.QuickIntegrationKit
             {
                 string value;
                 values.TryGetValue(input.Key, out value);
-                if (input.Value && string.IsNullOrEmpty(value))
-                    throw new ArgumentException("The required input is missing: " + input.Key);
                 Inputs[input.Key] = new OpalisValue { value = value ?? string.Empty };
             }
             activity.Execute(this, this);
