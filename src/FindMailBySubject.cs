@@ -118,7 +118,7 @@ namespace ExchangeMail
         /// Runs lazily, producing one published Email ID per found item; an empty result publishes
         /// nothing.
         /// </summary>
-        IEnumerable<ID> getMail(Microsoft.Exchange.WebServices.Data.FindItemsResults<Microsoft.Exchange.WebServices.Data.Item> findResults)
+        IEnumerable<ID> getMail(FindItemsResults<Item> findResults)
         {
   
             foreach (var item in findResults)
