@@ -123,8 +123,7 @@ namespace ExchangeMail
   
             foreach (var item in findResults)
             {
-                string itema = item.Id.ToString();
-                yield return new ID(itema);
+                yield return new ID(item.Id.ToString());
             }
 
         }
